@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Adds nothing to Robot.
+/// </summary>
+public class RobotBomber : Robot
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to Robot.
+/// </summary>
+public class RobotStandart : Robot
+{
+}
