@@ -26,8 +26,9 @@ public class Bomb : IWeapon
     }
 
     /// <summary>
-    /// Inside the inner zone the factor is a flat 500; outside it, the factor is distance /
-    /// maxRadius. Example with maxRadius 10: at distance 2 the factor is 500, and at 6 it is 0.6.
+    /// Inside the inner zone the factor is a flat 500; outside it, the factor falls with distance,
+    /// 1 - distance / maxRadius. Example with maxRadius 10: at distance 2 the factor is 500, and at
+    /// 6 it is 0.4.
     /// </summary>
     private float GetDamageFactor(float distance, float maxRadius)
     {
@@ -40,7 +41,7 @@ public class Bomb : IWeapon
         }
         else
         {
-            f = distance / maxRadius;
+            f = 1.0f - distance / maxRadius;
         }
 
         return f;

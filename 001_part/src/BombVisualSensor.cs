@@ -275,12 +275,15 @@ public class BombVisualSensor : MonoBehaviour
                     }
                 }
 
-                // Both projectors are shown whenever any enemy is inside DamageRadius, and the
-                // sound repeats on every such scan.
+                // The yellow projector shows whenever any enemy is inside DamageRadius, the red one
+                // only while an enemy is in the full-damage zone; the sound repeats on every such
+                // scan.
                 if(partDamageTarget)
                 {
-                
-                    ShowFullDamageSensor();
+                    if(fullDamageTarget)
+                        ShowFullDamageSensor();
+                    else
+                        HideFullDamageSensor();
                     ShowPartOfDamageSensor();
                     
                     SoundManager.Instance.PlaySoundAtPoint("TargetNear", Camera.main.transform.position);

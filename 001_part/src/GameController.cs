@@ -454,26 +454,19 @@ public class GameController : OverridableMonoBehaviour
         // is used, so slowing the time scale does not widen the window.
         if(killer == playerRobot)
         {
-            if(playerKillsTime.Count == 0)
+            int add = 1;
+            foreach (var time in playerKillsTime)
             {
-                playerKillsTime.Add(Time.realtimeSinceStartup);
+                float difference = Time.realtimeSinceStartup - time;
+                if(difference <= 1) add++;
             }
-            else
-            {
-                int add = 1;
-                foreach (var time in playerKillsTime)
-                {
-                    float difference = Time.realtimeSinceStartup - time;
-                    if(difference <= 1) add++;
-                }
 
-                // Only the first kill, or a kill that joins a streak, is recorded. An isolated
-                // later kill is not stored.
-                if(add > 1)
-                {
-                    playerKillsTime.Add(Time.realtimeSinceStartup);
-                    EventsContainer.CallMultiKill(killer, add);
-                }
+            // Every kill is recorded, so a streak can start at any kill of the round.
+            playerKillsTime.Add(Time.realtimeSinceStartup);
+
+            if(add > 1)
+            {
+                EventsContainer.CallMultiKill(killer, add);
             }
         }
     }

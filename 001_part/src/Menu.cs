@@ -79,6 +79,7 @@ public class Menu : OverridableMonoBehaviour
 
 	public void ResetPlayerData()
 	{
+		PlayerPrefs.DeleteAll();
 		PlayerData.ClearData();
 		PlayerData.SavePlayerData();
 	}
@@ -146,5 +147,6 @@ public class Menu : OverridableMonoBehaviour
 
 	public void ExitGame()
 	{
+		Application.Quit();
 	}
 }

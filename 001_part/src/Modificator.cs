@@ -209,9 +209,8 @@ public class Modificator : IModification
     }
 
     /// <summary>
-    /// The multiplier is truncated to int before use, so 0.2 becomes 0 and val 100 becomes 0. When
-    /// the multiplication field itself is 0, val passes through unscaled, even if GetMultiply is
-    /// overridden.
+    /// Works like the float version and cuts to int at the end: val 100, multiply 0.2 and
+    /// addition 5 give 25.
     /// </summary>
     public virtual int CalculateValue(int val)
     {
@@ -222,12 +221,7 @@ public class Modificator : IModification
             return (int)modificator;
         }
 
-        if (multiplication != 0f)
-        {
-            val *= (int)GetMultiply;
-        }
-
-        modificator = val + (int)GetAddition;
+        modificator = val * GetMultiply + GetAddition;
 
         return (int)modificator;
     }

@@ -135,9 +135,9 @@ public static class PlayerData
 
     public static void ClearData()
 	{
-	    // ClearData resets fields in memory only. SelectedRobot and imporvementsCount keep their
-	    // values.
+	    // ClearData resets fields in memory only.
 	    wasTrained = false;
+		imporvementsCount = 0;
 		_money = 0;
 		Rounds = 0;
 		Kills = 0;
@@ -153,9 +153,12 @@ public static class PlayerData
 		ResetStats();
 		Stats.Clear();
 
-		// After a reset the player owns the start robot if RobotsList has it.
+		// After a reset the player owns and uses the start robot if RobotsList has it.
 		if (RobotsList.Robots.ContainsKey(startRobotId))
+		{
 			AddNewRobot(RobotsList.Robots[startRobotId]);
+			SelectRobot(RobotsList.Robots[startRobotId]);
+		}
 	}
 
 	public static void SetMoney(int val)

@@ -39,14 +39,13 @@ public class Quest : QuestBase
         // Task numbers start at 1, so when nothing is complete GetTaskByNum(0) returns null.
         int lastTaskNum = 0;
 
-        // Takes the highest-numbered Complete task and does not check earlier tasks. If tasks 1
-        // and 3 are complete, this returns task 3.
-        foreach (var task in tasks)
+        // Walks the run of Complete tasks from task 1. If tasks 1 and 3 are complete, this
+        // returns task 1.
+        var next = GetTaskByNum(lastTaskNum + 1);
+        while (next != null && next.state == State.Complete)
         {
-            if (task.state == State.Complete && task.number > lastTaskNum)
-            {
-                lastTaskNum = task.number;
-            }
+            lastTaskNum++;
+            next = GetTaskByNum(lastTaskNum + 1);
         }
         return GetTaskByNum(lastTaskNum);
     }

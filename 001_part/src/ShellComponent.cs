@@ -69,6 +69,9 @@ public class ShellComponent : BaseComponent, IShell, IReceiveDamage, IModifycabl
         base.EnableComponent();
 
         ModificatorController c = obj.GetComponent<ModificatorController>();
+        UpdateModifyValues(c);
+        // A robot that comes back starts with full HP.
+        hitPointsLeft = hitPoints;
     }
 
     public override void DisableComponent()

@@ -270,7 +270,7 @@ public class Shop : MonoBehaviour
         // id indexes statsLvl. An out-of-range id opens nothing.
         if (data.statsLvl.Length <= id) return;
 
-        if (NotHaveMoney(GetRobotStatPrice(data.statsLvl[id] + 1)))
+        if (NotHaveMoney(GetRobotStatPrice(data.GetRobotModLvl + 1)))
         {
             OpenConfirmShowByReward();
             return;
@@ -280,7 +280,7 @@ public class Shop : MonoBehaviour
         string coloredNumber =
             "<color=#fef65b>" + RobotData.GetRobotStatName(id) + "</color>\n";
         string coloredNumber2 =
-            "<color=#fef65b>" + GetRobotStatPrice(data.statsLvl[id] + 1) + "</color>";
+            "<color=#fef65b>" + GetRobotStatPrice(data.GetRobotModLvl + 1) + "</color>";
 
         UIShop.Instance.txt_confirmQuestion.text =
             coloredNumber  + txtQuestion +

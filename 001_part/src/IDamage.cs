@@ -1,0 +1,4 @@
+public interface IDamage
+{
+    int damage { get; }
+}

@@ -1,0 +1,5 @@
+public interface IModifycable
+{
+    void UpdateModifyValues(ModificatorController controller);
+    void UpdateModifyValueByName(string name, ModificatorController controller);
+}

@@ -1,0 +1,5 @@
+public interface IReceiveDamage
+{
+    bool friendlyFire { get; }
+    void GetDamage(int damage, ObjectBase sender);
+}

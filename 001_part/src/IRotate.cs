@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IRotate
+{
+    void Rotate(GameObject go, float speed);
+}

@@ -1,0 +1,4 @@
+public interface ISpeed
+{
+    float curMoveSpeed { get; set; }
+}

@@ -1,0 +1,4 @@
+public interface ITeam
+{
+    Team ObjectTeam { get; set; }
+}

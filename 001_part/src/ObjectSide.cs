@@ -1,0 +1,6 @@
+public enum ObjectSide
+{
+    Friend,
+    Enemy,
+    Neutral
+}

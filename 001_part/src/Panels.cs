@@ -1,0 +1,7 @@
+public enum Panels
+{
+    Menu,
+    Shop,
+    Tutorial,
+    Achievements
+}

@@ -1,0 +1,6 @@
+public enum TargetType
+{
+    Robot,
+    FlagPoint,
+    Flag
+}

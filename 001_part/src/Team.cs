@@ -1,0 +1,5 @@
+public enum Team
+{
+    Team_blue,
+    Team_red
+}
