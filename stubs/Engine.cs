@@ -42,6 +42,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The old world's objects get OnDisable and OnDestroy, so they leave static events.
+            foreach (GameObject g in RootList.ToArray())
+                if (!g.destroyed) DestroyNow(g);
             foreach (GameObject g in AllObjects)
             {
                 g.destroyed = true;

@@ -1,4 +1,4 @@
-// Stand-in for the Standard Assets on-screen joystick (UnityStandardAssets.CrossPlatformInput.Joystick): the host sets moveX and moveY.
+// Stand-in for Unity Standard Assets' on-screen joystick (UnityStandardAssets.CrossPlatformInput.Joystick): the host sets moveX and moveY.
 using UnityEngine;
 
 namespace UnityStandardAssets.CrossPlatformInput

@@ -10,6 +10,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, object> data;
+        static string path;
 
         static string FilePath
         {
@@ -26,8 +27,9 @@ namespace UnityEngine
             {
                 if (data != null) return data;
                 data = new Dictionary<string, object>();
-                if (!File.Exists(FilePath)) return data;
-                foreach (string line in File.ReadAllLines(FilePath))
+                path = FilePath;
+                if (!File.Exists(path)) return data;
+                foreach (string line in File.ReadAllLines(path))
                 {
                     string[] parts = line.Split('\t');
                     if (parts.Length != 3) continue;
@@ -40,7 +42,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Reset() { data = null; }
+        internal static void Reset() { data = null; path = null; }
 
         public static void SetInt(string key, int value) { Data[key] = value; }
         public static void SetFloat(string key, float value) { Data[key] = value; }
@@ -63,7 +65,7 @@ namespace UnityEngine
                     : kv.Value is int i ? i.ToString(CultureInfo.InvariantCulture) : Escape((string)kv.Value);
                 sb.Append(Escape(kv.Key)).Append('\t').Append(type).Append('\t').Append(value).Append('\n');
             }
-            File.WriteAllText(FilePath, sb.ToString());
+            File.WriteAllText(path ?? FilePath, sb.ToString());
         }
 
         static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");

@@ -45,7 +45,8 @@ public abstract class ActiveAbility : Ability
 
     public void UseAbility(AbilityComponent component)
     {
-        if (state != State.Ready)
+        // A robot that is away (its object inactive) cannot use it.
+        if (state != State.Ready || !gameObject.activeInHierarchy)
             return;
 
         SetComponent(component);

@@ -75,6 +75,7 @@ public class Menu : OverridableMonoBehaviour
 	{
 		int rew = RewardController.GetReward(true);
 		PlayerData.AddMoney(rew);
+		PlayerData.SavePlayerData();
 	}
 
 	public void ResetPlayerData()

@@ -519,6 +519,7 @@ public class Shop : MonoBehaviour
             PlayerData.AddMoney(-price);
             // The stat level is written from calculateStatValue, not incremented.
             data.statsLvl[id] = data.calculateStatValue(id, lvl);
+            PlayerData.imporvementsCount++;
             PlayerData.SavePlayerData();
         }
 
@@ -553,6 +554,7 @@ public class Shop : MonoBehaviour
         {
             PlayerData.AddMoney(-price);
             data.abilityParamLvl[id]++;
+            PlayerData.imporvementsCount++;
             PlayerData.SavePlayerData();
 
             UpdateRobotAbilities();
@@ -747,6 +749,7 @@ public class Shop : MonoBehaviour
         if (SelectedObject == null) return;
 
         PlayerData.SelectRobot(SelectedObject);
+        PlayerData.SavePlayerData();
         // The chosen robot is now the selected one, which matches the check in
         // UpdateSelectedObject.
         UIShop.Instance.btn_use.interactable = false;
