@@ -17,8 +17,10 @@ public class Spawner : MonoBehaviour
     public float busyTime = 3f;
 
     private Dictionary<Transform, float> busyPoints = new Dictionary<Transform, float>();
-    private List<ObjectToRespawn> toRespawn = new List<ObjectToRespawn>();
-    private Dictionary<ObjectToRespawn, bool> respawnAtTeamPoint = new Dictionary<ObjectToRespawn, bool>();
+    /// <summary>
+    /// The queue: each object waiting to come back, and whether it comes back at a team point.
+    /// </summary>
+    private Dictionary<ObjectToRespawn, bool> toRespawn = new Dictionary<ObjectToRespawn, bool>();
 
     void Awake()
     {
@@ -65,8 +67,7 @@ public class Spawner : MonoBehaviour
     public void RespawnObject(ObjectBase obj, float time, bool immediately, bool atTeamSpawnPoint)
     {
         ObjectToRespawn resp = new ObjectToRespawn(obj, immediately ? 0f : time);
-        toRespawn.Add(resp);
-        respawnAtTeamPoint[resp] = atTeamSpawnPoint;
+        toRespawn.Add(resp, atTeamSpawnPoint);
         EventsContainer.CallAddObjectToRespawn(resp);
     }
 
@@ -80,17 +81,15 @@ public class Spawner : MonoBehaviour
                 busyPoints.Remove(point);
         }
 
-        for (int i = toRespawn.Count - 1; i >= 0; i--)
+        foreach (ObjectToRespawn resp in new List<ObjectToRespawn>(toRespawn.Keys))
         {
-            ObjectToRespawn resp = toRespawn[i];
             resp.UpdateTime(resp.TimeLeft - Time.deltaTime);
             if (resp.TimeLeft > 0f)
                 continue;
 
             resp.UpdateTime(0f);
-            toRespawn.RemoveAt(i);
-            bool atTeamPoint = respawnAtTeamPoint[resp];
-            respawnAtTeamPoint.Remove(resp);
+            bool atTeamPoint = toRespawn[resp];
+            toRespawn.Remove(resp);
             if (resp.Obj == null)
                 continue;
 
