@@ -103,6 +103,14 @@ public class MenuTests
         foreach (int step in new[] { 1, 2, 3 })
         {
             int price = 500 + 500 * step;
+            if (step == 2)
+            {
+                // Money for the first level's price but not for this one's opens the rewarded-video offer.
+                PlayerData.AddMoney(1200 - PlayerData.Money);
+                play.Do("click btn_robotStat_1");
+                Assert.Contains("Out of money", play.Show("text txt_confirmQuestion"));
+                play.Do("click btn_confirmNo", "key M");
+            }
             int before = PlayerData.Money;
             play.Do("click btn_robotStat_" + (step - 1));
             Assert.Contains(">" + price + "<", play.Show("text txt_confirmQuestion"));

@@ -113,8 +113,14 @@ public class RoundTests
         Place(Player, 0, 38.5f);
         play.Do("wait 0.1", "click btn_getFlag");
         Flag flag = Player.gettedFlag;
+        Robot bomber = Bots(Team.Team_red)[0], ally = Bots(Team.Team_blue)[0];
+        Place(bomber, 0, 20);
+        Place(Player, 6, 20);
+        Place(ally, -6, 20);
+        bomber.Suicide();
+        Assert.Equal(ally.shell.hitPoints - ally.shell.hitPointsLeft, Player.shell.hitPoints - Player.shell.hitPointsLeft);
         Place(Player, 5, 20);
-        Player.shell.GetDamage(1000, Bots(Team.Team_red)[0]);
+        Player.shell.GetDamage(1000, bomber);
         Assert.Null(flag.owner);
         Assert.Null(flag.transform.parent);
         Assert.Equal(new Vector3(5, 2, 20), flag.transform.position);
@@ -185,7 +191,7 @@ public class RoundTests
         var play = StartRound();
         StopBots();
         play.Do("wait 299");
-        while (!UIGame.Instance.statisticPanel.activeSelf)
+        for (int i = 0; i < 30 && !UIGame.Instance.statisticPanel.activeSelf; i++)
             play.Do("wait 0.1");
         var shown = play.Do("show");
         Assert.Contains("text txt_roundResult: DRAW", shown);

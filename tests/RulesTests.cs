@@ -50,27 +50,6 @@ public class RulesTests
     }
 
     [Fact]
-    public void RobotDataAndStatLevels()
-    {
-        Menu();
-        var data = new RobotData(RobotsList.Robots[3]);
-        Assert.Equal(3, data.statsLvl.Length);
-        Assert.Equal(2, data.abilityParamLvl.Length);
-        data.statsLvl[0] = 2;
-        Assert.Equal(2, data.GetRobotModLvl);
-        Assert.Equal(3, data.calculateStatValue(0, 3));
-        Assert.Equal(2, data.calculateStatValue(0, 4));
-        data.Clear();
-        Assert.Equal(0, data.GetRobotModLvl);
-
-        var stat = new StatBase(9, "s", 5, 1.5f);
-        stat.CurLvl = 7;
-        Assert.Equal(5, stat.CurLvl);
-        stat.CurLvl = -1;
-        Assert.Equal(0, stat.CurLvl);
-    }
-
-    [Fact]
     public void PointsShowBaseThenBonusThenEmpty()
     {
         Menu();

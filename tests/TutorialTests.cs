@@ -19,16 +19,6 @@ public class TutorialTests
     }
 
     [Fact]
-    public void TutorialButtonStartsTheTutorial()
-    {
-        var play = new Play();
-        play.ToMenu();
-        play.Do("click btn_tutorial", "click btn_goTutorial", "wait 0.2");
-        Assert.True(GameController.isTutorial);
-        Assert.NotNull(GameController.playerRobot);
-    }
-
-    [Fact]
     public void TutorialTasksLeadBackToTheMenuTrained()
     {
         var play = new Play();

@@ -15,7 +15,7 @@ public class AchievsManager : MonoBehaviour
         Achievs.Clear();
         foreach (Achievement achiev in achievs)
         {
-            if (achiev != null && !Achievs.ContainsKey(achiev.prefabID))
+            if (!Achievs.ContainsKey(achiev.prefabID))
             {
                 Achievs.Add(achiev.prefabID, achiev);
             }

@@ -73,11 +73,10 @@ public abstract class ActiveAbility : Ability
     /// </summary>
     public void UpdateParameterLvl(int[] lvls)
     {
-        for (int i = 0; i < lvls.Length && i < parameterLvl.Length; i++)
+        for (int i = 0; i < lvls.Length; i++)
         {
             parameterLvl[i] = lvls[i];
-            if (i < mods.Count)
-                mods[i].SetLevel(lvls[i]);
+            mods[i].SetLevel(lvls[i]);
         }
     }
 

@@ -23,11 +23,7 @@ public static class RewardController
     {
         if (!PlayerPrefs.HasKey(lastShowTimeKey)) return;
 
-        long ticks;
-        if (long.TryParse(PlayerPrefs.GetString(lastShowTimeKey), out ticks))
-        {
-            lastShowTime = new DateTime(ticks, DateTimeKind.Utc);
-        }
+        lastShowTime = new DateTime(long.Parse(PlayerPrefs.GetString(lastShowTimeKey)), DateTimeKind.Utc);
     }
 
     public static void SaveLastShowTime()

@@ -82,13 +82,17 @@ public class Robot : ObjectBase
     void UpdateModifyValues()
     {
         foreach (IModifycable item in GetComponents<IModifycable>())
+        {
             item.UpdateModifyValues(mc);
+        }
     }
 
     void UpdateModifyValueByName(string name, ModificatorController controller)
     {
         foreach (IModifycable item in GetComponents<IModifycable>())
+        {
             item.UpdateModifyValueByName(name, controller);
+        }
     }
 
     public void SpawnModelObj(Transform point)
@@ -104,7 +108,7 @@ public class Robot : ObjectBase
         if (flag != null)
         {
             // A team's own flag lying on its own point is not to be taken.
-            bool onOwnPoint = flag.ObjectTeam == ObjectTeam && flag.flagPoint != null
+            bool onOwnPoint = flag.ObjectTeam == ObjectTeam
                 && Vector3.Distance(flag.transform.position, flag.flagPoint.transform.position) < 0.01f;
             if (flag.owner == null && gettedFlag == null && !onOwnPoint)
             {
@@ -137,12 +141,12 @@ public class Robot : ObjectBase
         gettedFlag = flag;
         flag.OnPickUp(this);
         flag.DisableTrigger();
+        flag.DisableCollider();
         flag.transform.SetParent(transform);
         flag.transform.localPosition = flagPosition;
 
         flagSlow = new Modificator("MoveSpeed", 0f, flag.speedFactor - 1f);
-        if (mc != null)
-            mc.TryAddModificator(flagSlow);
+        mc.TryAddModificator(flagSlow);
 
         EventsContainer.CallPickUpFlag(this, flag);
     }
@@ -152,8 +156,8 @@ public class Robot : ObjectBase
         Flag flag = gettedFlag;
         gettedFlag = null;
         foundFlag = null;
-        if (mc != null && flagSlow != null)
-            mc.RemoveModificator(flagSlow);
+        mc.RemoveModificator(flagSlow);
+        flag.EnableCollider();
         flag.OnDrop();
         return flag;
     }

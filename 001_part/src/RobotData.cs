@@ -26,12 +26,7 @@ public class RobotData
     {
         statsLvl = new int[3];
 
-        int paramsCount = 0;
-        if (robot.ability != null && robot.ability.mainAbilityPref != null)
-        {
-            paramsCount = robot.ability.mainAbilityPref.paramsLvl.Length;
-        }
-        abilityParamLvl = new int[paramsCount];
+        abilityParamLvl = new int[robot.ability.mainAbilityPref.paramsLvl.Length];
     }
 
     public void Clear()

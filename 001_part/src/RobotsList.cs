@@ -17,8 +17,6 @@ public class RobotsList : MonoBehaviour
         Robots.Clear();
         foreach (Robot robot in robots)
         {
-            if (robot == null) continue;
-
             list.Add(robot);
             if (!Robots.ContainsKey(robot.prefabID))
             {

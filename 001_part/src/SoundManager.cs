@@ -21,38 +21,25 @@ public class SoundManager : MonoBehaviour
 
     void OnDestroy()
     {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
+        Instance = null;
     }
 
     public void PlaySoundAtPoint(string name, Vector3 position)
     {
-        AudioClip clip = sounds.Find(s => s != null && s.name == name);
-        if (clip == null)
-        {
-            Debug.Log("sound not found: " + name);
-            return;
-        }
-        AudioSource.PlayClipAtPoint(clip, position);
+        AudioSource.PlayClipAtPoint(sounds.Find(s => s.name == name), position);
     }
 
     /// <summary>
-    /// A random theme whose name starts with word, or null when there is none.
+    /// A random theme whose name starts with word.
     /// </summary>
     public AudioClip randomEnumTheme(string word)
     {
-        List<AudioClip> found = themes.FindAll(t => t != null && t.name.StartsWith(word, System.StringComparison.Ordinal));
-        if (found.Count == 0) return null;
-
-        return found[UnityEngine.Random.Range(0, found.Count)];
+        List<AudioClip> found = themes.FindAll(t => t.name.StartsWith(word));
+        return found[Random.Range(0, found.Count)];
     }
 
     public void PlayLoopSound(AudioClip theme, AudioSource source, float volume)
     {
-        if (theme == null || source == null) return;
-
         source.clip = theme;
         source.loop = true;
         source.volume = volume;

@@ -32,10 +32,7 @@ public class Spawner : MonoBehaviour
 
     void OnDestroy()
     {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
+        Instance = null;
     }
 
     /// <summary>

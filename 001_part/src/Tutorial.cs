@@ -15,11 +15,7 @@ public class Tutorial : MonoBehaviour
 
     void Awake()
     {
-        GameController gameController = FindObjectOfType<GameController>();
-        if (gameController != null)
-        {
-            gameController.OnTutorialModeEnabled += StartTutorial;
-        }
+        FindObjectOfType<GameController>().OnTutorialModeEnabled += StartTutorial;
     }
 
     void Start()

@@ -8,8 +8,10 @@ using UnityEngine.UI;
 public class UIConfirmPanel : MonoBehaviour
 {
     public Text txt_question;
-    public Button btn_yes, btn_no;
-    public System.Action OnClickYes, OnClickNo;
+    public Button btn_yes;
+    public Button btn_no;
+    public System.Action OnClickYes;
+    public System.Action OnClickNo;
 
     public void Open()
     {

@@ -54,10 +54,7 @@ public class UIGame : MonoBehaviour
 
     void OnDestroy()
     {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
+        Instance = null;
     }
 
     /// <summary>

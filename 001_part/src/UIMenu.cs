@@ -11,7 +11,10 @@ public class UIMenu : MonoBehaviour
 
     public Text txt_money;
     public UIConfirmPanel confirmPanel;
-    public GameObject menu, shop, tutorial, achievements;
+    public GameObject menu;
+    public GameObject shop;
+    public GameObject tutorial;
+    public GameObject achievements;
     public Text txt_achievements;
 
     void Awake()
@@ -26,10 +29,7 @@ public class UIMenu : MonoBehaviour
 
     void OnDestroy()
     {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
+        Instance = null;
         EventsContainer.OnReturnToMenu -= OpenMenu;
     }
 

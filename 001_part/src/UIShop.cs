@@ -49,10 +49,7 @@ public class UIShop : MonoBehaviour
 
     void OnDestroy()
     {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
+        Instance = null;
     }
 
     public void EnableRobotStatUpButtons(bool enable)
@@ -68,7 +65,7 @@ public class UIShop : MonoBehaviour
     /// </summary>
     public void SetPointsLevel(float percent, int lvl, Image[] images, Sprite point, Sprite bonus, Sprite empty)
     {
-        int points = Mathf.Clamp((int)(percent * images.Length), 0, images.Length);
+        int points = (int)(percent * images.Length);
 
         for (int i = 0; i < images.Length; i++)
         {
