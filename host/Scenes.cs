@@ -153,13 +153,13 @@ public static class Scenes
         return b;
     }
 
-    static void MainCamera(Vector3 position)
+    static GameObject MainCamera(Vector3 position)
     {
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
         cam.transform.position = position;
         cam.AddComponent<Camera>();
-        cam.AddComponent<AudioSource>();
+        return cam;
     }
 
     /// <summary>
@@ -189,7 +189,7 @@ public static class Scenes
 
     static void BuildMenu()
     {
-        MainCamera(new Vector3(0, 1, -10));
+        MainCamera(new Vector3(0, 1, -10)).AddComponent<AudioSource>();
         Managers();
         Menu menu = new GameObject("Menu").AddComponent<Menu>();
         menu.tutorialQuestion = "Do you want to learn how to play first?";
@@ -303,7 +303,7 @@ public static class Scenes
 
     static void BuildGame()
     {
-        MainCamera(new Vector3(0, 30, -60));
+        MainCamera(new Vector3(0, 30, -60)).AddComponent<AudioSource>();
 
         GameObject sun = new GameObject("Sun");
         Light sunLight = sun.AddComponent<Light>();

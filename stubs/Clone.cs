@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -14,21 +13,14 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, bool hasPose, Vector3 position, Quaternion rotation)
         {
-            if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.m_GameObject;
-            if (src == null)
-            {
-                Object copy = original.ShallowClone();
-                copy.m_Name = original.m_Name + "(Clone)";
-                return copy;
-            }
+            GameObject src = original as GameObject ?? ((Component)original).m_GameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
             GameObject root = CloneTree(src, null, map, pairs);
             root.m_Name = src.m_Name + "(Clone)";
             root.m_Transform.localPosition = hasPose ? position : src.m_Transform.position;
             root.m_Transform.localRotation = hasPose ? rotation : src.m_Transform.rotation;
-            foreach (var p in pairs) CopyFields(p.Key, p.Value, p.Key.GetType(), map, 0);
+            foreach (var p in pairs) CopyFields(p.Key, p.Value, p.Key.GetType(), map);
             if (root.CanMessage)
                 foreach (GameObject g in Engine.Subtree(root, true)) Engine.Wake(g);
             return map[original];
@@ -45,11 +37,6 @@ namespace UnityEngine
             t.localPosition = s.localPosition;
             t.localRotation = s.localRotation;
             t.localScale = s.localScale;
-            if (s is RectTransform sr && t is RectTransform tr)
-            {
-                tr.anchoredPosition = sr.anchoredPosition;
-                tr.sizeDelta = sr.sizeDelta;
-            }
             map[src] = go;
             map[s] = t;
             for (int i = 1; i < src.components.Count; i++)
@@ -66,7 +53,7 @@ namespace UnityEngine
 
         // Copies the fields Unity would serialize: public or [SerializeField], not static/readonly/[NonSerialized],
         // of serializable types; walks base types (engine classes mark their own state with [SerializeField]).
-        static void CopyFields(object src, object dst, Type type, Dictionary<Object, Object> map, int depth)
+        static void CopyFields(object src, object dst, Type type, Dictionary<Object, Object> map)
         {
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
@@ -74,12 +61,12 @@ namespace UnityEngine
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.Name.IndexOf('<') >= 0) continue;
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
                     if (!Serializable(f.FieldType)) continue;
-                    f.SetValue(dst, Copy(f.GetValue(src), f.FieldType, map, depth));
+                    f.SetValue(dst, Copy(f.GetValue(src), f.FieldType, map));
                 }
         }
 
         static bool IsEngineStruct(Type t) =>
-            t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Quaternion) || t == typeof(Color) || t == typeof(Rect);
+            t == typeof(Vector3) || t == typeof(Quaternion) || t == typeof(Color) || t == typeof(Rect);
 
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
@@ -94,7 +81,7 @@ namespace UnityEngine
 
         static bool Element(Type e) => !e.IsArray && !IsList(e) && Serializable(e);
 
-        static object Copy(object v, Type declared, Dictionary<Object, Object> map, int depth)
+        static object Copy(object v, Type declared, Dictionary<Object, Object> map)
         {
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
@@ -104,29 +91,20 @@ namespace UnityEngine
             {
                 Type e = t.GetElementType();
                 Array na = Array.CreateInstance(e, a.Length);
-                for (int i = 0; i < a.Length; i++) na.SetValue(Copy(a.GetValue(i), e, map, depth), i);
+                for (int i = 0; i < a.Length; i++) na.SetValue(Copy(a.GetValue(i), e, map), i);
                 return na;
             }
             if (IsList(t))
             {
                 Type e = t.GetGenericArguments()[0];
                 var nl = (IList)Activator.CreateInstance(t);
-                foreach (object x in (IList)v) nl.Add(Copy(x, e, map, depth));
+                foreach (object x in (IList)v) nl.Add(Copy(x, e, map));
                 return nl;
             }
-            if (v is UnityEvent ev)
-            {
-                var ne = (UnityEvent)Activator.CreateInstance(t, true);
-                foreach (UnityAction call in ev.persistent)
-                    ne.persistent.Add(call.Target is Object target && map.TryGetValue(target, out Object moved)
-                        ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), moved, call.Method) : call);
-                return ne;
-            }
-            if (depth >= 10) return null;
             // Unity serializes a custom class as the field's declared type.
             object n = declared.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(declared, true) : RuntimeHelpers.GetUninitializedObject(declared);
-            CopyFields(v, n, declared, map, depth + 1);
+            CopyFields(v, n, declared, map);
             return n;
         }
     }

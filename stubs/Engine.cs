@@ -27,7 +27,6 @@ namespace UnityEngine
         public static List<GuiItem> GuiItems { get; } = new List<GuiItem>();
 
         internal static bool Building;
-        internal static int SceneIndex = -1;
         internal static readonly List<GameObject> AllObjects = new List<GameObject>();
         internal static readonly List<GameObject> RootList = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
@@ -56,7 +55,6 @@ namespace UnityEngine
             DestroyQueue.Clear();
             scenes.Clear();
             pendingLoad = null;
-            SceneIndex = -1;
             SceneName = "";
             MakingPrefabs = Building = QuitRequested = false;
             Time.Reset();
@@ -70,7 +68,6 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             Random.Reset();
             Joystick.moveX = Joystick.moveY = 0;
-            AdsManager.Instance = null;
         }
 
         public static void RegisterScene(int index, string name, Action build) =>
@@ -78,14 +75,9 @@ namespace UnityEngine
 
         public static void LoadScene(int index)
         {
-            if (!scenes.TryGetValue(index, out var scene))
-            {
-                Print("error: Scene with build index " + index + " is not registered");
-                return;
-            }
+            var scene = scenes[index];
             foreach (GameObject g in RootList.ToArray())
-                if (!g.dontDestroy) DestroyNow(g);
-            SceneIndex = index;
+                DestroyNow(g);
             SceneName = scene.Key;
             Building = true;
             try { scene.Value?.Invoke(); }
@@ -126,7 +118,6 @@ namespace UnityEngine
                     if (c is NavMeshAgent agent && agent.enabled) agent.Tick();
             CheckTriggers();
             ResumeCoroutines();
-            Phase("LateUpdate");
             GuiItems.Clear();
             Phase("OnGUI");
             guiLive.Clear();
@@ -167,7 +158,7 @@ namespace UnityEngine
                 if (b.coroutines.Count == 0 || b.destroyed || !b.m_GameObject.CanMessage) continue;
                 if (!b.m_GameObject.activeInHierarchy) { b.StopAllCoroutines(); continue; }
                 foreach (Coroutine c in b.coroutines.ToArray())
-                    if (!c.done && c.lastFrame != frame && (c.waitFor == null || c.waitFor.done)) c.Step();
+                    if (!c.done && c.lastFrame != frame) c.Step();
             }
         }
 
@@ -224,13 +215,8 @@ namespace UnityEngine
             AllObjects.RemoveAll(g => g.destroyed);
         }
 
-        internal static AsyncOperation RequestLoad(int index, string label)
+        internal static AsyncOperation RequestLoad(int index)
         {
-            if (!scenes.ContainsKey(index))
-            {
-                Print("error: Scene '" + label + "' couldn't be loaded because it has not been added to the build settings");
-                return null;
-            }
             return pendingLoad = new AsyncOperation { sceneIndex = index };
         }
 
@@ -380,7 +366,6 @@ namespace UnityEngine
         {
             if (Object.IsNull(o)) return;
             if (o is GameObject g) DestroyGameObject(g);
-            else if (o is Transform) Print("error: Can't destroy Transform component of '" + o.name + "'.");
             else if (o is Component c) DestroyComponent(c);
             else o.destroyed = true;
         }

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal Transform m_Transform;
-        internal bool m_Active = true, isPrefab, pending, dontDestroy;
+        internal bool m_Active = true, isPrefab, pending;
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -62,33 +62,15 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            if (typeof(Transform).IsAssignableFrom(componentType))
-            {
-                if (componentType == typeof(RectTransform) && !(m_Transform is RectTransform)) ReplaceTransform();
-                return m_Transform;
-            }
+            if (typeof(Transform).IsAssignableFrom(componentType)) return m_Transform;
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (Type r in new[] { rc.m_Type0, rc.m_Type1 })
                     if (r != null && !r.IsAbstract && !typeof(Transform).IsAssignableFrom(r) && GetComponent(r) == null)
                         AddComponent(r);
             var c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
             if (c is MonoBehaviour b && CanMessage && activeInHierarchy) Engine.WakeOne(b);
             return c;
-        }
-
-        void ReplaceTransform()
-        {
-            Transform old = m_Transform;
-            var rt = new RectTransform { m_GameObject = this, m_Parent = old.m_Parent };
-            rt.localPosition = old.localPosition;
-            rt.localRotation = old.localRotation;
-            rt.localScale = old.localScale;
-            foreach (Transform child in old.children) { child.m_Parent = rt; rt.children.Add(child); }
-            if (old.m_Parent != null) old.m_Parent.children[old.m_Parent.children.IndexOf(old)] = rt;
-            components[0] = rt;
-            m_Transform = rt;
-            old.destroyed = true;
         }
 
         public Component GetComponent(Type type)
@@ -113,23 +95,23 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            if (!includeInactive && !activeInHierarchy) return default(T);
+            if (!activeInHierarchy) return default(T);
             T own = GetComponent<T>();
             if (own != null) return own;
             foreach (Transform child in m_Transform.children)
             {
-                T found = child.m_GameObject.GetComponentInChildren<T>(includeInactive);
+                T found = child.m_GameObject.GetComponentInChildren<T>();
                 if (found != null) return found;
             }
             return default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            foreach (GameObject g in Engine.Subtree(this, !includeInactive))
+            foreach (GameObject g in Engine.Subtree(this, true))
                 foreach (Component c in g.components)
                     if (c is T t) list.Add(t);
             return list.ToArray();

@@ -9,14 +9,12 @@ namespace UnityEngine
         UpArrow = 273, DownArrow, RightArrow, LeftArrow
     }
 
-    // A key pressed through Engine.PressKey is down (and held) for one frame and up the next.
+    // A key pressed through Engine.PressKey is down for one frame and up the next.
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.KeysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => Engine.KeysDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => Engine.KeysUp.Contains(key);
         public static bool anyKey => Engine.KeysDown.Count > 0;
-        public static bool anyKeyDown => Engine.KeysDown.Count > 0;
     }
 
     public static class Screen

@@ -12,30 +12,14 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) return null;
-            if (!gameObject.activeInHierarchy)
-            {
-                Engine.Print("error: Coroutine couldn't be started because the game object '" + name + "' is inactive!");
-                return null;
-            }
+            if (!gameObject.activeInHierarchy) return null;
             var c = new Coroutine(this, routine);
             coroutines.Add(c);
             c.Step();
             return c;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this) routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.root == routine) c.Stop();
-        }
-
-        public void StopAllCoroutines()
+        internal void StopAllCoroutines()
         {
             foreach (Coroutine c in coroutines.ToArray()) c.Stop();
         }
@@ -46,17 +30,14 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal Coroutine waitFor;
+        readonly IEnumerator routine;
         internal bool done;
         internal int lastFrame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            root = routine;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal void Stop()
@@ -65,30 +46,14 @@ namespace UnityEngine
             owner.coroutines.Remove(this);
         }
 
-        // Runs to the next yield: a yielded IEnumerator runs nested at once, a yielded Coroutine is waited for,
-        // anything else waits a frame.
+        // Runs to the next yield; whatever is yielded waits a frame.
         internal void Step()
         {
             lastFrame = Time.frameCount;
-            waitFor = null;
-            while (!done)
-            {
-                if (stack.Count == 0) { Stop(); return; }
-                IEnumerator top = stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Engine.Report(e); Stop(); return; }
-                if (done) return;
-                if (!more) { stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator nested) { stack.Push(nested); continue; }
-                if (y is Coroutine c)
-                {
-                    if (c.done) continue;
-                    waitFor = c;
-                }
-                return;
-            }
+            bool more;
+            try { more = routine.MoveNext(); }
+            catch (Exception e) { Engine.Report(e); Stop(); return; }
+            if (!more) Stop();
         }
     }
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
         }
 
         public int GetInstanceID() => id;
-        public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -31,9 +30,6 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object exists) => !IsNull(exists);
-
-        internal Object ShallowClone() => (Object)MemberwiseClone();
 
         public static Object Instantiate(Object original) => Cloner.Instantiate(original, false, default, default);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
@@ -47,13 +43,6 @@ namespace UnityEngine
             if (!IsNull(obj)) Engine.DestroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
         public static void DestroyObject(Object obj, float t = 0f) => Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject g = target as GameObject ?? (target as Component)?.gameObject;
-            if (!IsNull(g)) g.transform.root.gameObject.dontDestroy = true;
-        }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
@@ -83,18 +72,15 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-            : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 
     public static class Debug

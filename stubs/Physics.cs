@@ -36,29 +36,15 @@ namespace UnityEngine
         internal override float OverlapRadius => radius;
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 size = Vector3.one;
-        internal override float OverlapRadius => 0.5f * Mathf.Max(size.x, Mathf.Max(size.y, size.z));
-    }
-
     // A point.
     public class MeshCollider : Collider { }
 
     public class Rigidbody : Component
     {
         public float mass = 1f;
-        public bool isKinematic;
-        public bool useGravity = true;
-        // The last explosion push, recorded instead of simulated.
-        public float lastExplosionForce;
-        public Vector3 lastExplosionPosition;
 
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-        {
-            lastExplosionForce = explosionForce;
-            lastExplosionPosition = explosionPosition;
-        }
+        // The push is not simulated: nothing here moves by physics.
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
     }
 
     public static class Physics
@@ -81,19 +67,12 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public bool isStopped;
         Vector3 m_Destination;
         bool m_HasPath;
 
-        public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
-
         public bool SetDestination(Vector3 target)
         {
-            if (!isActiveAndEnabled)
-            {
-                Engine.Print("error: \"SetDestination\" can only be called on an active agent that has been placed on a NavMesh.");
-                return false;
-            }
+            if (!isActiveAndEnabled) return false;
             m_Destination = target;
             m_HasPath = true;
             return true;
@@ -102,7 +81,7 @@ namespace UnityEngine.AI
         internal void Tick()
         {
             float step = speed * Time.deltaTime;
-            if (!m_HasPath || isStopped || step <= 0f) return;
+            if (!m_HasPath || step <= 0f) return;
             Vector3 pos = transform.position, flat = m_Destination - pos;
             flat.y = 0;
             if (flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);

@@ -35,7 +35,6 @@ namespace UnityEngine
                     if (parts.Length != 3) continue;
                     string key = Unescape(parts[0]);
                     if (parts[1] == "int") data[key] = int.Parse(parts[2], CultureInfo.InvariantCulture);
-                    else if (parts[1] == "float") data[key] = float.Parse(parts[2], CultureInfo.InvariantCulture);
                     else data[key] = Unescape(parts[2]);
                 }
                 return data;
@@ -45,13 +44,10 @@ namespace UnityEngine
         internal static void Reset() { data = null; path = null; }
 
         public static void SetInt(string key, int value) { Data[key] = value; }
-        public static void SetFloat(string key, float value) { Data[key] = value; }
         public static void SetString(string key, string value) { Data[key] = value ?? ""; }
-        public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+        public static int GetInt(string key) => Data.TryGetValue(key, out object v) && v is int i ? i : 0;
+        public static string GetString(string key) => Data.TryGetValue(key, out object v) && v is string s ? s : "";
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { Data.Remove(key); }
         public static void DeleteAll() { data = new Dictionary<string, object>(); }
 
         public static void Save()
@@ -60,9 +56,8 @@ namespace UnityEngine
             var sb = new StringBuilder();
             foreach (var kv in data)
             {
-                string type = kv.Value is int ? "int" : kv.Value is float ? "float" : "string";
-                string value = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture)
-                    : kv.Value is int i ? i.ToString(CultureInfo.InvariantCulture) : Escape((string)kv.Value);
+                string type = kv.Value is int ? "int" : "string";
+                string value = kv.Value is int i ? i.ToString(CultureInfo.InvariantCulture) : Escape((string)kv.Value);
                 sb.Append(Escape(kv.Key)).Append('\t').Append(type).Append('\t').Append(value).Append('\n');
             }
             File.WriteAllText(path ?? FilePath, sb.ToString());

@@ -12,9 +12,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
+        const float fieldOfView = 60f;
         [SerializeField] float[] m_LayerCullDistances = new float[32];
 
         public float[] layerCullDistances
@@ -63,12 +61,11 @@ namespace UnityEngine
     {
         public LightType type = LightType.Point;
         public float intensity = 1f;
-        public Color color = Color.white;
     }
 
     public static class RenderSettings
     {
-        public static Color fogColor = new Color(0.5f, 0.5f, 0.5f);
+        public static Color fogColor = Color.gray;
     }
 
     public class Skybox : Behaviour { }
@@ -94,13 +91,11 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Sprite() { }
         public Sprite(string name) { this.name = name; }
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public bool receiveShadows = true;
         public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
     }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.SceneManagement, AsyncOperation and Application: a plain implementation so the game runs without the engine.
-using UnityEngine.SceneManagement;
-
 namespace UnityEngine
 {
     // The load happens at the end of the frame it was asked in; while allowSceneActivation is false it waits at 0.9.
@@ -14,8 +12,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static bool isPlaying => true;
-
         public static void Quit()
         {
             foreach (MonoBehaviour b in Engine.Behaviours.ToArray())
@@ -25,27 +21,14 @@ namespace UnityEngine
             Engine.QuitRequested = true;
         }
 
-        public static AsyncOperation LoadLevelAsync(string name) => SceneManager.LoadSceneAsync(name);
-        public static AsyncOperation LoadLevelAsync(int index) => SceneManager.LoadSceneAsync(index);
-        public static void LoadLevel(string name) => SceneManager.LoadScene(name);
-        public static void LoadLevel(int index) => SceneManager.LoadScene(index);
+        public static AsyncOperation LoadLevelAsync(string name) => Engine.RequestLoad(Engine.FindScene(name));
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-    }
-
     public static class SceneManager
     {
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.RequestLoad(sceneBuildIndex, sceneBuildIndex.ToString());
-        public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.RequestLoad(Engine.FindScene(sceneName), sceneName);
-        public static void LoadScene(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex);
-        public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
-        public static Scene GetActiveScene() => new Scene { name = Engine.SceneName, buildIndex = Engine.SceneIndex };
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.RequestLoad(sceneBuildIndex);
     }
 }

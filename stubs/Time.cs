@@ -8,7 +8,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; } = FrameLength;
-        public static float unscaledDeltaTime => FrameLength;
         public static float time => (float)scaledSum;
         public static float realtimeSinceStartup => (float)unscaledSum;
         public static int frameCount { get; private set; }

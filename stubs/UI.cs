@@ -14,7 +14,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> runtime = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.RemoveAll(c => c == call);
         public void RemoveAllListeners() => runtime.Clear();
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
 

@@ -53,7 +53,7 @@ public class RoundTests
         Assert.Contains("Flag(Clone) at 0 0 -40", objects);
         Assert.Contains("Flag(Clone) at 0 0 40", objects);
         Assert.Contains(Spawner.Instance.spawnPointsBlue, p => p.position == Player.transform.position);
-        Assert.Equal(Player.transform, Camera.main.transform.parent);
+        Assert.Equal(Player.transform, Camera.main.transform.root);
         Assert.NotNull(Player.GetComponentInChildren<BombVisualSensor>());
         Assert.Equal(4, Bots(Team.Team_blue).Count);
         Assert.Equal(5, Bots(Team.Team_red).Count);
@@ -73,10 +73,11 @@ public class RoundTests
         play.ToRound();
         Assert.Contains("  MoveSpeed: 5.33", play.Do("inspect Robot1(Clone)"));
         Vector3 start = Player.transform.position;
-        Quaternion heading = Player.transform.rotation;
+        Vector3 heading = Player.transform.forward;
         play.Do("stick 0 1", "wait 1", "stick 1 0", "wait 0.5", "stick 0 0");
         Assert.InRange(Vector3.Distance(start, Player.transform.position), 5f, 5.7f);
-        Assert.InRange(Quaternion.Angle(heading, Player.transform.rotation), 40f, 50f);
+        // Turned 40 to 50 degrees.
+        Assert.InRange(Vector3.Distance(heading, Player.transform.forward), 0.68f, 0.85f);
     }
 
     [Fact]
@@ -122,7 +123,7 @@ public class RoundTests
         Place(Player, 5, 20);
         Player.shell.GetDamage(1000, bomber);
         Assert.Null(flag.owner);
-        Assert.Null(flag.transform.parent);
+        Assert.Equal(flag.transform, flag.transform.root);
         Assert.Equal(new Vector3(5, 2, 20), flag.transform.position);
         Assert.Equal("text txt_deaths: 1", play.Show("text txt_deaths"));
     }
