@@ -1,6 +1,5 @@
 // Stand-in for Unity's player loop and message sending (UnityEngine.Engine is not Unity API: the host and tests drive the stand-in through it).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
@@ -272,8 +271,7 @@ namespace UnityEngine
             if (m == null) return;
             try
             {
-                object r = m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, arg == null ? null : new[] { arg }, null);
-                if (r is IEnumerator routine) b.StartCoroutine(routine);
+                m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, arg == null ? null : new[] { arg }, null);
             }
             catch (Exception e) { Report(e); }
         }
