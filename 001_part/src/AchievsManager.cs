@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Holds the achievement prefabs by prefabID and grants them on the player's multi-kills.
+/// Holds the achievement prefabs by prefabID and grants them on multi-kills, which GameController
+/// raises for the player alone.
 /// </summary>
 public class AchievsManager : MonoBehaviour
 {
@@ -30,8 +31,6 @@ public class AchievsManager : MonoBehaviour
 
     void CheckMultiKill(ObjectBase killer, int killsCount)
     {
-        if (GameController.playerRobot == null || killer != GameController.playerRobot) return;
-
         foreach (Achievement achiev in Achievs.Values)
         {
             if (achiev.kills <= killsCount && !PlayerData.Achievements.ContainsKey(achiev.prefabID))

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A bomb robot. Its parts are the components on its object, looked up when read, so the shop can
-/// read them on a prefab and CreatePlayer can add the modification parts after the robot exists.
+/// read them on a prefab and CreatePlayer can add RobotModification after the robot exists.
 /// </summary>
 public class Robot : ObjectBase
 {
@@ -52,13 +52,12 @@ public class Robot : ObjectBase
     protected override void Awake()
     {
         base.Awake();
-        AttachModificators();
+        mc.OnUpdateModificators += UpdateModifyValues;
+        mc.OnUpdateModificatorsByName += UpdateModifyValueByName;
     }
 
     void Start()
     {
-        // CreatePlayer may have added the controller after Awake.
-        AttachModificators();
         UpdateModifyValues();
     }
 
@@ -66,17 +65,6 @@ public class Robot : ObjectBase
     {
         if (curSuicideCD > 0f)
             curSuicideCD -= Time.deltaTime;
-    }
-
-    void AttachModificators()
-    {
-        ModificatorController c = mc;
-        if (c == null)
-            return;
-        c.OnUpdateModificators -= UpdateModifyValues;
-        c.OnUpdateModificators += UpdateModifyValues;
-        c.OnUpdateModificatorsByName -= UpdateModifyValueByName;
-        c.OnUpdateModificatorsByName += UpdateModifyValueByName;
     }
 
     void UpdateModifyValues()

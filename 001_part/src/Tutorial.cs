@@ -60,7 +60,7 @@ public class Tutorial : MonoBehaviour
     void CheckPickUpFlag(ObjectBase obj, Flag flag)
     {
         Robot player = GameController.playerRobot;
-        if (player == null || obj != player || flag.ObjectTeam == player.ObjectTeam) return;
+        if (obj != player || flag.ObjectTeam == player.ObjectTeam) return;
 
         CompleteTask(takeFlagTask);
     }
@@ -74,7 +74,7 @@ public class Tutorial : MonoBehaviour
 
     void CompleteTask(Task task)
     {
-        if (quest == null || quest.GetActiveTask() != task) return;
+        if (quest.GetActiveTask() != task) return;
 
         task.state = QuestBase.State.Complete;
 
