@@ -49,6 +49,7 @@ namespace UnityEngine
         public static string GetString(string key) => Data.TryGetValue(key, out object v) && v is string s ? s : "";
         public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteAll() { data = new Dictionary<string, object>(); }
+        public static void DeleteKey(string key) { Data.Remove(key); }
 
         public static void Save()
         {

@@ -144,6 +144,7 @@ public class RoundTests
         Assert.Contains(sensor, l => l.StartsWith("sound: TargetNear"));
 
         int farHp = far.shell.hitPointsLeft;
+        far.gameObject.AddComponent<SphereCollider>();
         play.Do("click btn_suicide");
         Assert.False(near.gameObject.activeSelf);
         Assert.Equal(farHp - 90, far.shell.hitPointsLeft);
@@ -163,6 +164,25 @@ public class RoundTests
         BombVisualSensor sensor = Player.GetComponentInChildren<BombVisualSensor>();
         Assert.True(sensor.projector_yellowZone.enabled);
         Assert.False(sensor.projector_redZone.enabled);
+        sensor.enabled = false;
+        play.Do("wait 0.3");
+        Assert.False(sensor.projector_yellowZone.enabled);
+    }
+
+    [Fact]
+    public void ANewRoundInTheSameSceneRunsItsTime()
+    {
+        var play = StartRound();
+        StopBots();
+        GameController.Instance.Win(Team.Team_blue);
+        play.Do("wait 0.1");
+        GameController.Instance.StartRound();
+        play.Do("wait 0.1");
+        Assert.False(GameController.endRound);
+        Assert.Equal(Player.transform, Camera.main.transform.root);
+        ObjectController.DestroyAll();
+        play.Do("wait 0.1");
+        Assert.NotNull(Camera.main);
     }
 
     [Fact]
@@ -240,7 +260,8 @@ public class RoundTests
         Assert.NotEqual(before, sun.transform.rotation);
         Assert.NotEqual(fog, RenderSettings.fogColor);
         Light lamp = Object.FindObjectsOfType<Light>().First(l => l.type == LightType.Point);
-        Assert.Equal(sun.GetComponent<DayNightCycle>().GetLightIntensity(), lamp.intensity, 3);
+        // Refreshed 10 s after noon (24 game minutes later), when the sun is at 0.967.
+        Assert.Equal(3.067f, lamp.intensity, 3);
         Assert.Equal(25f, Camera.main.layerCullDistances[10]);
         Assert.Equal(200f, Camera.main.layerCullDistances[11]);
     }

@@ -45,6 +45,12 @@ public class RulesTests
         Assert.Equal(2, PlayerData.TimeAfterDestroy_stat.CurLvl);
         Assert.True(PlayerData.Achievements.ContainsKey(1));
         Assert.True(PlayerData.wasTrained);
+        PlayerData.RemoveRobot(3);
+        PlayerData.RemoveAchievement(1);
+        PlayerData.SavePlayerData();
+        PlayerData.LoadPlayerData();
+        Assert.Equal(new[] { 1 }, PlayerData.Robots.Keys.ToArray());
+        Assert.Empty(PlayerData.Achievements);
         PlayerData.AddMoney(-1000);
         Assert.Equal(0, PlayerData.Money);
     }
@@ -75,6 +81,10 @@ public class RulesTests
         ally.friendlyFire = false;
         new Bomb(10, player, ((SuicideBomb)player.weapon).ExplodePrefab).Shoot(100);
         Assert.Equal(ally.shell.hitPoints - 50, ally.shell.hitPointsLeft);
+        ally.friendlyFire = true;
+        player.weapon.DisableComponent();
+        player.weapon.UseWeapon();
+        Assert.True(ally.gameObject.activeSelf);
     }
 
     [Fact]
@@ -101,6 +111,9 @@ public class RulesTests
         Assert.Equal(25, mod.CalculateValue(100));
         Assert.Equal(25f, mod.CalculateValue(100f), 3);
         mod.Enable(false);
+        Assert.Equal(0, mod.CalculateValue(100));
+        mod.Reset();
+        mod.Enable(true);
         Assert.Equal(0, mod.CalculateValue(100));
 
         var lvl = new ModLeveling("Hp", 0f, 0f);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Area weapon centred on the owner. Shoot spawns the explosion prefab, pushes every rigidbody root
@@ -51,11 +52,16 @@ public class Bomb : IWeapon
     {
         GameObject expl = (GameObject)GameObject.Instantiate(_explodePref, _owner.transform.position, _owner.transform.rotation);
         Collider[] colliders = Physics.OverlapSphere(_owner.transform.position, _damageRadius);
+        // Each root is pushed and damaged once, however many of its colliders are in range.
+        var hitRoots = new HashSet<Transform>();
 
         for (int i = 0; i < colliders.Length; i++)
         {
             // не наносить урон себе
             if (colliders[i].transform.root.GetComponent<ObjectBase>() == _owner)
+                continue;
+
+            if (!hitRoots.Add(colliders[i].transform.root))
                 continue;
 
             // получить интерфейс для нанесения урона

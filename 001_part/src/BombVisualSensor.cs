@@ -52,11 +52,13 @@ public class BombVisualSensor : MonoBehaviour
     }
 
     /// <summary>
-    /// This hides the HP bars of every watched object and both projectors. The zone dictionaries
-    /// keep their contents.
+    /// This stops the scan and hides the HP bars of every watched object and both projectors. The
+    /// zone dictionaries keep their contents.
     /// </summary>
     void OnDisable()
     {
+        StopAllCoroutines();
+
         if (UIGame.Instance != null && UIGame.Instance.hpBar != null)
         {
             foreach (var item in objectsToTestDistance)
@@ -246,6 +248,7 @@ public class BombVisualSensor : MonoBehaviour
                     if(distance <= owner.weapon.DamageRadius)
                     {
                         partDamageTarget = true;
+                        RemoveObjectFromNearYellowZone(target.Id);
 
                         if(AddObjectToYellowZone(target))
                         {
@@ -255,8 +258,6 @@ public class BombVisualSensor : MonoBehaviour
                     }
                     else
                     {
-                        // The near set is updated only outside the yellow zone, so an object that
-                        // moves from near into yellow stays in objectsNearYellowZone.
                         RemoveObjectFromYellowZone(target.Id);
 
                         // добавим если вблизи опасной зоны (+15м)

@@ -38,8 +38,8 @@ public class DayNightCycle : MonoBehaviour
     bool isDay = true;
 
     /// <summary>
-    /// Reads the directional light's own intensity, not the intensity field. Sun 1 gives
-    /// minIntensity and sun 0 gives maxIntensity.
+    /// Reads the sun's intensity, which ChangeTime sets from the clock. Sun 1 gives minIntensity
+    /// and sun 0 gives maxIntensity.
     /// </summary>
     public float GetLightIntensity()
     {
@@ -87,6 +87,7 @@ public class DayNightCycle : MonoBehaviour
             // Mirrors the morning: 0.5 at 18:00 and 0 at 24:00.
             intensity = 1f - ((12f * 3600f) - time) / (12f * 3600f) * -1f;
         }
+        sun.intensity = intensity;
 
         // Squaring intensity keeps the fog dark for longer around dawn and dusk.
         RenderSettings.fogColor = Color.Lerp(fogNight, fogDay, intensity * intensity);

@@ -623,6 +623,7 @@ public class GameController : OverridableMonoBehaviour
         }
 
         endRound = false;
+        win = false;
 
         // The player takes one slot on its own team. With 5 per team there are 4 allied bots plus
         // the player, against 5 enemies.
@@ -778,8 +779,11 @@ public class GameController : OverridableMonoBehaviour
 
         // Each lambda reads the static playerRobot when clicked, so it acts on the current player
         // robot.
+        UIGame.Instance.btn_mainAbility.onClick.RemoveAllListeners();
         UIGame.Instance.btn_mainAbility.onClick.AddListener(() => playerRobot.ability.UseMainAbility());
+        UIGame.Instance.btn_suicide.onClick.RemoveAllListeners();
         UIGame.Instance.btn_suicide.onClick.AddListener(() => playerRobot.Suicide());
+        UIGame.Instance.btn_getFlag.onClick.RemoveAllListeners();
         UIGame.Instance.btn_getFlag.onClick.AddListener(() => playerRobot.MoveToFlag());
     }
 

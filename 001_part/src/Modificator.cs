@@ -249,7 +249,7 @@ public class Modificator : IModification
     public virtual void Reset()
     {
         addition = 0f;
-        multiplication = 1f;
+        multiplication = 0f;
     }
 
     #endregion

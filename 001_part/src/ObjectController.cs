@@ -123,6 +123,8 @@ public class ObjectController : MonoBehaviour
 	{
 		foreach (KeyValuePair<uint, ObjectBase> obj in Objects)
 		{
+			if (obj.Value == GameController.playerRobot)
+				Camera.main.transform.SetParent(null);
 			if (obj.Value != null)
 				DestroyObject(obj.Value.gameObject);
 		}

@@ -172,7 +172,7 @@ public static class PlayerData
 		Money += val;
 		// Totals below zero are floored at 0.
 		if (_money < 0)
-			_money = 0;
+			Money = 0;
 	}
 
 	public static void AddFlag()
@@ -286,6 +286,19 @@ public static class PlayerData
 		foreach (KeyValuePair<int, Achievement> achiev in Achievements)
 		{
 			PlayerPrefs.SetInt("Achieve_" + achiev.Value.prefabID, achiev.Key);
+		}
+
+		// The keys of robots and achievements no longer held go, so loading does not bring them
+		// back.
+		foreach (KeyValuePair<int, Robot> rob in RobotsList.Robots)
+		{
+			if (!Robots.ContainsKey(rob.Key))
+				PlayerPrefs.DeleteKey("Robot_" + rob.Key);
+		}
+		foreach (KeyValuePair<int, Achievement> achiev in AchievsManager.Achievs)
+		{
+			if (!Achievements.ContainsKey(achiev.Key))
+				PlayerPrefs.DeleteKey("Achieve_" + achiev.Key);
 		}
 
 		#region statistic

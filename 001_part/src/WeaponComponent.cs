@@ -61,6 +61,7 @@ public class WeaponComponent : BaseComponent, IDamage, IModifycable
     public override void DisableComponent()
     {
         base.DisableComponent();
+        DisableWeapon();
     }
 
     public void UpdateModifyValues(ModificatorController controller)
