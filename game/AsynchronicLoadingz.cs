@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 [Serializable]
 public class AsynchronicLoadingz : MonoBehaviour {
 	public AsyncOperation	Checker;
@@ -20,18 +19,15 @@ public class AsynchronicLoadingz : MonoBehaviour {
 			Checker.allowSceneActivation = false;
 			Menu         = false;
 		}
-		if (!RuntimeServices.EqualityOperator(Checker, null) && !Checker.isDone) {
+		if (Checker != null && !Checker.isDone) {
 			GUI.Label(new Rect(100, 100, 300, 300), "PRS ANY KEY");
 			if (Input.anyKey) {
 				Checker.allowSceneActivation = true;
 			}
 		}
-		if (!RuntimeServices.EqualityOperator(Checker, null)) {
+		if (Checker != null) {
 			GUI.Box(new Rect(0, Screen.height - 50, Checker.progress * Screen.width, 40), string.Empty, SKIN);
 		}
-	}
-	
-	public virtual void Main() {
 	}
 	
 }
