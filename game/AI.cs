@@ -54,9 +54,9 @@ public class AI : MonoBehaviour
 
     private void Awake()
     {
-        EventsContainer.OnPickUpFlag += new EventsContainer.PickUpFlag(UpdatePickUpFlagEvent);
-        EventsContainer.OnDropFlag += new EventsContainer.DropFlag(UpdateDropFlagEvent);
-        EventsContainer.OnSetFlagToFlagPoint += new EventsContainer.SetFlagToFlagPoint(UpdateSetFlagToPointEvent);
+        EventsContainer.OnPickUpFlag += UpdatePickUpFlagEvent;
+        EventsContainer.OnDropFlag += UpdateDropFlagEvent;
+        EventsContainer.OnSetFlagToFlagPoint += UpdateSetFlagToPointEvent;
 
         robot.OnFindFlag += GetFlag;
         // Handlers run in subscription order: the proximity check comes before retargeting to the

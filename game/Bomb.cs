@@ -50,7 +50,7 @@ public class Bomb : IWeapon
 
     public void Shoot(int damage)
     {
-        GameObject expl = (GameObject)GameObject.Instantiate(_explodePref, _owner.transform.position, _owner.transform.rotation);
+        GameObject expl = GameObject.Instantiate(_explodePref, _owner.transform.position, _owner.transform.rotation);
         Collider[] colliders = Physics.OverlapSphere(_owner.transform.position, _damageRadius);
         // Each root is pushed and damaged once, however many of its colliders are in range.
         var hitRoots = new HashSet<Transform>();

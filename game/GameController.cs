@@ -176,7 +176,7 @@ public class GameController : OverridableMonoBehaviour
         EventsContainer.OnUpdateAbilityState += CheckUpdateAbilityStateEvent;
 
         coastPoints = GameObject.FindGameObjectsWithTag("CoastPoint");
-        flagPoints = FlagPoint.FindObjectsOfType<FlagPoint>();
+        flagPoints = FindObjectsOfType<FlagPoint>();
 
         screenHeight = Screen.height;
         screenWidth = Screen.width;
@@ -582,7 +582,7 @@ public class GameController : OverridableMonoBehaviour
 
                 // Places the bar 2.1 units above the robot's pivot, in screen coordinates.
                 hpBar.rect.position = Camera.main.WorldToScreenPoint(ObjectController.Objects[elem.Key].transform.position + Vector3.up * 2.1f);
-                hpBar.img.fillAmount = (float)robot.shell.hitPointsLeft / (float)robot.shell.hitPoints;
+                hpBar.img.fillAmount = (float)robot.shell.hitPointsLeft / robot.shell.hitPoints;
             }
         }
     }
@@ -681,7 +681,7 @@ public class GameController : OverridableMonoBehaviour
             // GetType() == typeof(Robot) matches only exact Robot instances, not subclasses.
             if(member.Value.Member.GetType() == typeof(Robot))
             {
-                var robot = ((Robot)member.Value.Member);
+                var robot = (Robot)member.Value.Member;
 
                 robot.Movement.DisableMove();
                 robot.move.Stay();

@@ -148,7 +148,7 @@ public class ObjectController : MonoBehaviour
 
 	public static ObjectBase CreateObject(ObjectBase obj, Vector3 position, Quaternion rotation)
 	{
-		GameObject newObj = (GameObject)GameObject.Instantiate(obj.gameObject, position, rotation);
+		GameObject newObj = GameObject.Instantiate(obj.gameObject, position, rotation);
 		ObjectBase objScr = newObj.GetComponent<ObjectBase>();
 		
 		AddObject(objScr);

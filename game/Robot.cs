@@ -85,7 +85,7 @@ public class Robot : ObjectBase
 
     public void SpawnModelObj(Transform point)
     {
-        obj = (GameObject)Instantiate(Model, point.position, point.rotation);
+        obj = Instantiate(Model, point.position, point.rotation);
     }
 
     void OnTriggerEnter(Collider col)
