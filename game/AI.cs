@@ -379,7 +379,7 @@ public class AI : MonoBehaviour
                 {
                     // With a DamageRadius of 10, an enemy within 3 always triggers self-destruct,
                     // and one between 3 and 10 only rolls by Agressive.
-                    if(distance <= robot.weapon.DamageRadius * 0.3f)
+                    if(distance <= robot.weapon.DamageRadius * Bomb.effectiveRadiusPercent)
                     {
                         Suicide();
                     }

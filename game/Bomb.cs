@@ -13,8 +13,8 @@ public class Bomb : IWeapon
     private GameObject _explodePref;
 
     /// <summary>
-    /// BombVisualSensor also uses this value to size the red zone, so changing it moves both the
-    /// full-damage area and its indicator.
+    /// BombVisualSensor also uses this value to size the red zone, and AI to self-destruct without
+    /// a roll, so changing it moves the full-damage area, its indicator and the bots' sure range.
     /// </summary>
     public const float effectiveRadiusPercent = 0.3f; // процент зоны действия от полной area радиуса
     private float _explosionForceFactor = 1.5f;

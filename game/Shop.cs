@@ -601,11 +601,11 @@ public class Shop : MonoBehaviour
             SelectedObject.Name + " M-" + robotMod;
         }
 
-        // Fixed divisors give each bar's fill fraction; for example, 400 hit points fill half of
-        // the 800 scale.
-        float hpPercent = SelectedObject.shell.hitPoints / 800f;
-        float spdPercent = SelectedObject.move.MoveSpeed / 10f;
-        float dmgPercent = SelectedObject.weapon.damage / 900f;
+        // Each bar's fill fraction is the value over its component's maximum; for example, 400 hit
+        // points fill half of the 800 scale.
+        float hpPercent = SelectedObject.shell.hitPoints / ShellComponent.maxHitPoints;
+        float spdPercent = SelectedObject.move.MoveSpeed / MoveComponent.maxMoveSpeed;
+        float dmgPercent = SelectedObject.weapon.damage / WeaponComponent.maxDamage;
 
         UIShop.Instance.SetPointsLevel(
             hpPercent,
