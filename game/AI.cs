@@ -218,8 +218,7 @@ public class AI : MonoBehaviour
             }
         }
         int rand = Random.Range(0, waypoints.Count);
-        Waypoint point = waypoints[rand];
-        return point;
+        return waypoints[rand];
     }
 
     /// <summary>
@@ -325,16 +324,16 @@ public class AI : MonoBehaviour
         // Random.Range with ints excludes the upper bound, so the roll is 1 to 99: a chance of 100
         // always passes, and 50 passes 50 times in 99. Chance is clamped to 1..100 first, so even
         // 0 gets 1 in 99.
-        return (Random.Range(1, 100) <= chance) ? true : false;
+        return Random.Range(1, 100) <= chance;
     }
 
     bool isMyTeamFlag(Flag flag)
     {
-        return (flag.ObjectTeam == robot.ObjectTeam) ? true : false;
+        return flag.ObjectTeam == robot.ObjectTeam;
     }
     bool ownerIsMyTeam(Flag flag)
     {
-        return (flag.owner != null && flag.owner.ObjectTeam == robot.ObjectTeam) ? true : false;
+        return flag.owner != null && flag.owner.ObjectTeam == robot.ObjectTeam;
     }
 
     void OnTriggerEnter(Collider col)

@@ -146,9 +146,7 @@ public class GameController : OverridableMonoBehaviour
     /// </summary>
     public bool ShowIntersitial()
     {
-        bool show = round % showIntersitialsPerRounds == 0 ? true : false;
-
-        return show;
+        return round % showIntersitialsPerRounds == 0;
     }
 
     /// <summary>
@@ -189,8 +187,7 @@ public class GameController : OverridableMonoBehaviour
     {
         RewardController.LoadLastShowTime();
 
-        var ss = SoundManager.Instance.randomEnumTheme("Game");
-        SoundManager.Instance.PlayLoopSound(ss, Camera.main.GetComponent<AudioSource>(), 1);
+        SoundManager.Instance.PlayLoopSound(SoundManager.Instance.randomEnumTheme("Game"), Camera.main.GetComponent<AudioSource>(), 1);
 
         // In tutorial mode no round is started here. Tutorial code starts it through
         // OnTutorialModeEnabled.
@@ -906,7 +903,7 @@ public class GameController : OverridableMonoBehaviour
         newBotRobot.SetControlType(ControlType.AI);
         newBotRobot.ObjectTeam = team;
 
-        AI _ai = newBotRobot.gameObject.AddComponent<AI>();
+        newBotRobot.gameObject.AddComponent<AI>();
 
         EventsContainer.CallCreateObject(newBotRobot);
 

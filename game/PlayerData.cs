@@ -344,7 +344,7 @@ public static class PlayerData
 		if (PlayerPrefs.HasKey("Training"))
 		{
 			// Any stored value above 0 counts as trained.
-			wasTrained = PlayerPrefs.GetInt("Training")>0?true:false;
+			wasTrained = PlayerPrefs.GetInt("Training") > 0;
 		}
 		if (PlayerPrefs.HasKey("Money"))
 		{
@@ -411,7 +411,6 @@ public static class PlayerData
             {
                 AddNewRobot(rob.Value);
             }
-			Ability ability = rob.Value.GetComponent<Ability>();
 			if (robotData.ContainsKey(rob.Key))
 			{
 				RobotData robData = robotData[rob.Key];

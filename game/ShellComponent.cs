@@ -29,9 +29,6 @@ public class ShellComponent : BaseComponent, IShell, IReceiveDamage, IModifycabl
     /// </summary>
     public float CalculateAbsorbDamage(float damage)
     {
-        var r = resistance;
-        if (r > 100)
-            r = 100;
         var L = resistance / 100;
         var absDamage = damage * L;
         return absDamage;

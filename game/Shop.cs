@@ -39,54 +39,29 @@ public class Shop : MonoBehaviour
     {
         // True when the improvement count is a multiple of showIntersitialPerASquires, so with 2
         // every second improvement qualifies. The field must not be zero, or the modulo throws.
-        if (PlayerData.imporvementsCount % showIntersitialPerASquires == 0)
-            return true;
-        else
-            return false;        
+        return PlayerData.imporvementsCount % showIntersitialPerASquires == 0;
     }
 
     public static bool AlreadyPurchased(int id)
     {
-        bool result = false;
-
-        if (PlayerData.Robots.ContainsKey(id))
-        {
-            result = true;
-        }
-
-        return result;
+        return PlayerData.Robots.ContainsKey(id);
     }
 
     public static bool NotHaveMoney(int price)
     {
-        bool result = true;
-
         // A price equal to the balance counts as affordable.
-        if (price <= PlayerData.Money)
-        {
-            result = false;
-        }
-
-        return result;
+        return price > PlayerData.Money;
     }
 
     public int GetAdvancedStatPrice(int lvl)
     {
-        int result = 0;
-
         // The price grows linearly with level: with a base of 300, reaching level 3 costs 900.
-        result = advancedStat_price * lvl;
-
-        return result;
+        return advancedStat_price * lvl;
     }
     public int GetRobotStatPrice(int lvl)
     {
-        int result = 0;
-
         // A base plus a per-level step: with 500 and 500, reaching level 2 costs 1500.
-        result = robotStat_Baseprice + robotStat_price * lvl;
-
-        return result;
+        return robotStat_Baseprice + robotStat_price * lvl;
     }
 
     bool LastObjectIndex()
@@ -130,7 +105,7 @@ public class Shop : MonoBehaviour
         {
             if (RobotsList.list[i] == SelectedObject)
             {
-                result = (i);
+                result = i;
                 // Returns 0 when the selection is not in the list. NextObject calls this only
                 // after LastObjectIndex is false, so i + 1 stays in range.
                 result++;
@@ -148,7 +123,7 @@ public class Shop : MonoBehaviour
         {
             if (RobotsList.list[i] == SelectedObject)
             {
-                result = (i);
+                result = i;
                 // Clamped at 0, so the first robot returns its own index.
                 if (result > 0) result--;
                 break;
