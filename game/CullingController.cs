@@ -14,8 +14,8 @@ public class CullingController : MonoBehaviour {
 	
 	void Start ()
     {
-        Camera m_cam = Camera.main;
-        if (m_cam == null)
+        Camera cam = Camera.main;
+        if (cam == null)
             return;
         // Unity expects 32 entries, one per layer. A zero entry falls back to the camera's far
         // clip plane.
@@ -23,6 +23,6 @@ public class CullingController : MonoBehaviour {
         distance[smallObjectsLayer] = smallObjectsDistance;
         // If both layers are the same, the big-object distance wins.
         distance[bigObjectsLayer] = bigObjectsDistance;
-        m_cam.layerCullDistances = distance;
+        cam.layerCullDistances = distance;
     }
 }

@@ -114,30 +114,30 @@ public class GameController : OverridableMonoBehaviour
     /// </summary>
     public int CalculateIncome()
     {
-        int l = 0;
+        int income = 0;
 
         if(win)
         {
             if(winner == playerRobot.ObjectTeam)
             {
-                l += 300;
+                income += 300;
             }
             else
             {
-                l -= rewardForVideo;
+                income -= rewardForVideo;
             }
         }
         else
         {
-            l += rewardForVideo;
+            income += rewardForVideo;
         }
 
         if(members.ContainsKey(playerRobot.Id))
         {
-            l += members[playerRobot.Id].kills * 20;
+            income += members[playerRobot.Id].kills * 20;
         }
 
-        return l;
+        return income;
     }
 
     /// <summary>
@@ -499,11 +499,11 @@ public class GameController : OverridableMonoBehaviour
     
     public void AttachBombSensorToRobot(Robot robot)
     {
-        var _go = Instantiate(bombSensorPref.gameObject);
-        var _pref = _go.GetComponent<BombVisualSensor>();
-        _go.transform.SetParent(robot.transform);
-        _go.transform.localPosition = _pref.position;
-        _pref.owner = robot;
+        var sensorObj = Instantiate(bombSensorPref.gameObject);
+        var sensor = sensorObj.GetComponent<BombVisualSensor>();
+        sensorObj.transform.SetParent(robot.transform);
+        sensorObj.transform.localPosition = sensor.position;
+        sensor.owner = robot;
     }
     
     public void CheckAddedToRespawnObject(ObjectToRespawn toResp)

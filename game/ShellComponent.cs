@@ -29,8 +29,8 @@ public class ShellComponent : BaseComponent, IShell, IReceiveDamage, IModifycabl
     /// </summary>
     public float CalculateAbsorbDamage(float damage)
     {
-        var L = resistance / 100;
-        var absDamage = damage * L;
+        var absorbedShare = resistance / 100;
+        var absDamage = damage * absorbedShare;
         return absDamage;
     }
 

@@ -207,15 +207,15 @@ public class Shop : MonoBehaviour
             return;
         }
 
-        string coloredNumber =
+        string coloredTitle =
             "<color=#fef65b>" + SelectedObject.Name + "</color>\n";
-        string coloredNumber2 =
+        string coloredNumber =
             "<color=#fef65b>" + SelectedObject.Price + "</color>";
 
         UIShop.Instance.txt_confirmQuestion.text =
-            coloredNumber + 
+            coloredTitle + 
             "Do you really want to asquire a new robot for " +
-            coloredNumber2 + "?";
+            coloredNumber + "?";
 
         // Each open adds listeners on top of any already there. CloseConfirmPanel must run after
         // every choice to clear them. BuyObject is added before it so the purchase runs before the
@@ -252,14 +252,14 @@ public class Shop : MonoBehaviour
         }
 
         string txtQuestion = "upgrade";
-        string coloredNumber =
+        string coloredTitle =
             "<color=#fef65b>" + RobotData.GetRobotStatName(id) + "</color>\n";
-        string coloredNumber2 =
+        string coloredNumber =
             "<color=#fef65b>" + GetRobotStatPrice(data.GetRobotModLvl + 1) + "</color>";
 
         UIShop.Instance.txt_confirmQuestion.text =
-            coloredNumber  + txtQuestion +
-            " for " + coloredNumber2 + "?";
+            coloredTitle  + txtQuestion +
+            " for " + coloredNumber + "?";
 
         UIShop.Instance.btn_confirmYes.onClick.AddListener(delegate { BuyRobotStat(id); });
         UIShop.Instance.btn_confirmYes.onClick.AddListener(CloseConfirmPanel);
@@ -297,14 +297,14 @@ public class Shop : MonoBehaviour
         if (stat == PlayerData.TimeAfterDestroy_stat)
         { txtQuestion = upgradeTimeAfterDeathQuestion; }
 
-        string coloredNumber =
+        string coloredTitle =
             "<color=#fef65b>" + stat.Name + "</color>\n";
-        string coloredNumber2 =
+        string coloredNumber =
             "<color=#fef65b>" + GetAdvancedStatPrice(stat.CurLvl + 1) + "</color>";
 
         UIShop.Instance.txt_confirmQuestion.text =
-            coloredNumber + txtQuestion  +
-             " for " + coloredNumber2 + "?";
+            coloredTitle + txtQuestion  +
+             " for " + coloredNumber + "?";
 
         UIShop.Instance.btn_confirmYes.onClick.AddListener(delegate { BuyPlayerStat(id); });
         UIShop.Instance.btn_confirmYes.onClick.AddListener(CloseConfirmPanel);
@@ -335,14 +335,14 @@ public class Shop : MonoBehaviour
         }
 
         string txtQuestion = ability.txt_buyParameter[id];
-        string coloredNumber =
+        string coloredTitle =
             "<color=#fef65b>" + ability.name + "</color>\n";
-        string coloredNumber2 =
+        string coloredNumber =
             "<color=#fef65b>" + GetAdvancedStatPrice(data.abilityParamLvl[id] + 1) + "</color>";
 
         UIShop.Instance.txt_confirmQuestion.text =
-            coloredNumber + txtQuestion +
-             " for " + coloredNumber2 + "?";
+            coloredTitle + txtQuestion +
+             " for " + coloredNumber + "?";
 
         UIShop.Instance.btn_confirmYes.onClick.AddListener(delegate { BuyRobotAbilityParam(id); });
         UIShop.Instance.btn_confirmYes.onClick.AddListener(CloseConfirmPanel);
@@ -354,14 +354,14 @@ public class Shop : MonoBehaviour
 
     public void OpenConfirmShowByReward()
     {
-        string coloredNumber =
+        string coloredTitle =
             "<color=#fef65b>" + "Out of money</color>\n";
-        string coloredNumber2 = "<color=#fef65b>" +
+        string coloredNumber = "<color=#fef65b>" +
             RewardController.GetReward(false) + "</color>";
 
         UIShop.Instance.txt_confirmQuestion.text =
-            coloredNumber + "You don't have enough money. " +
-            "Do you want to earn " + coloredNumber2 + " by viewing a rewarded video?";
+            coloredTitle + "You don't have enough money. " +
+            "Do you want to earn " + coloredNumber + " by viewing a rewarded video?";
 
         UIShop.Instance.btn_confirmYes.onClick.AddListener(delegate { Menu.Instance.ShowRewarded(); });
         UIShop.Instance.btn_confirmYes.onClick.AddListener(CloseConfirmPanel);
